@@ -103,7 +103,7 @@ namespace ELROREL.UI {
 		protected void OnDestroy() {
 			playTween.onFinished.Clear();
 		}
-		public void Play(int group, System.Action callback) {
+		public void Play(int group, System.Action callback = null) {
 			// Restores normal speed, because the time scale is global and the next scene would
 			// otherwise start slowed or paused.
 			if(Time.timeScale<1) Time.timeScale=1;

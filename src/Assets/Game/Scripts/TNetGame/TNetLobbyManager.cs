@@ -3,7 +3,6 @@ using UnityEngine;
 using TNet;
 using Assets.Game.Scripts.Data;
 using ELROREL.Core;
-using ELROREL.Core.Component;
 using Assets.Game.Scripts.UI.TNetGame;
 
 namespace Assets.Game.Scripts.TNetGame
@@ -103,9 +102,9 @@ namespace Assets.Game.Scripts.TNetGame
 
         public void JoinRoom(ServerList.Entry entry)
         {
-            // Uses the internal address for both the external and internal arguments, so only LAN
+            // Tries the external address first, then the internal one, so both internet and LAN
             // joins reach the host.
-            TNManager.Connect(entry.internalAddress, entry.internalAddress);
+            TNManager.Connect(entry.externalAddress, entry.internalAddress);
         }
 
         /// <summary>

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using ELROREL.Core;
-using ELROREL.Core.utils;
 using Assets.Game.Scripts.Data;
 using Assets.Game.Scripts.GameMode;
 using Assets.Game.Scripts.Model;
-using Debuger;
 using DG.Tweening;
 
 namespace Assets.Game.Scripts.UI
@@ -56,6 +54,7 @@ namespace Assets.Game.Scripts.UI
 			UIEventListener.Get(but_Select).onPress += onSelectButtonPressHandler;
 			UIEventListener.Get(but_Exchange).onPress += onExchangeButtonPressHandler;
 			UIEventListener.Get(but_Shop).onPress += onShopButtonPressHandler;
+			UIShop.onProcessPurchase += onProcessPurchaseHandler;
 		}
 		
 		#endregion
@@ -102,6 +101,7 @@ namespace Assets.Game.Scripts.UI
 			UIEventListener.Get(but_Select).onPress -= onSelectButtonPressHandler;
 			UIEventListener.Get(but_Exchange).onPress -= onExchangeButtonPressHandler;
 			UIEventListener.Get(but_Shop).onPress -= onShopButtonPressHandler;
+			UIShop.onProcessPurchase -= onProcessPurchaseHandler;
 
 			destroyScrollView3D();
 		}

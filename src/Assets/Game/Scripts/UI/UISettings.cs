@@ -3,7 +3,6 @@ using System;
 using ELROREL.Core;
 using Assets.Game.Scripts.Data;
 using Assets.Game.Scripts.Model;
-using Debuger;
 using Assets.Game.Scripts.GameMode;
 using Assets.Game.Scripts.Platform;
 

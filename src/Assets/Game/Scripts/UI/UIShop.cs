@@ -3,7 +3,6 @@ using System;
 using Assets.Game.Scripts.Data;
 using ELROREL.Core;
 using Assets.Game.Scripts.Platform;
-using UnityEngine.UI;
 using Assets.Game.Scripts.Model;
 
 namespace Assets.Game.Scripts.UI
@@ -37,6 +36,9 @@ namespace Assets.Game.Scripts.UI
 
 		public UIShopGold[] ui_ShopGolds;
 		public UIShopCar[] ui_ShopCars;
+
+		// Raised after a paid purchase has been applied and saved.
+		public static event Action onProcessPurchase;
 
 		#endregion
 		
@@ -91,8 +93,38 @@ namespace Assets.Game.Scripts.UI
 			}
 		}
 
+		/// <summary>
+		/// Hands the product to the store. Paid, the car of that productID becomes owned, or else
+		/// the gold pack's gold is added; the data is saved and onProcessPurchase raised.
+		/// </summary>
 		public void Buy(string productID)
 		{
+			StoreHelper.Instance.Buy(productID, paid =>
+			{
+				if(!paid)
+				{
+					Global.GetUIManager.Alert().Show(LanguageHelper.Instance.GetString("PAYMENT NOT COMPLETED"));
+					return;
+				}
+				CarModel carModel = GlobalRes.Instance.carModels.Find(c => c.productID == productID);
+				if(carModel != null)
+				{
+					if(!GameLocalDataHelper.Instance.data.ownedCarIDs.Contains(carModel.id))
+					{
+						GameLocalDataHelper.Instance.data.ownedCarIDs.Add(carModel.id);
+					}
+				}
+				else
+				{
+					GameLocalDataHelper.Instance.data.gold += GlobalRes.Instance.GetGold(productID);
+				}
+				GameLocalDataHelper.Instance.Save();
+				onUpdateHandler();
+				if(onProcessPurchase != null)
+				{
+					onProcessPurchase();
+				}
+			});
 		}
 
 		private void openGoldUI()
@@ -159,6 +191,7 @@ namespace Assets.Game.Scripts.UI
 		{
 			if(!state)
 			{
+				StoreHelper.Instance.Restore();
 			}
 		}
 		

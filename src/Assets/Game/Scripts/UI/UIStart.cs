@@ -3,7 +3,6 @@ using ELROREL.Core;
 using ELROREL.Core.Manager;
 using ELROREL.Core.Tool;
 using Assets.Game.Scripts.Data;
-using Assets.Game.Scripts.Player;
 using System;
 using Assets.Game.Scripts.GameMode;
 

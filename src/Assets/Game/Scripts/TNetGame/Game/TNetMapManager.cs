@@ -63,14 +63,14 @@ namespace Assets.Game.Scripts.TNetGame.Game
 
         public PositionPoint RandomGetPlayerBuildPointByWeight()
         {
-            // Picks r from 0 to the total, inclusive. With weights 1 and 3, r in 0..1 gives the
-            // first point and 2..4 gives the second, so the first point gets one extra chance.
-            int r = Random.Range(0, playerBuildPointsTotalWeight+1);
+            // Picks r from 0 to the total, exclusive. With weights 1 and 3, r 0 gives the first
+            // point and 1..3 gives the second, so each point gets as many chances as its weight.
+            int r = Random.Range(0, playerBuildPointsTotalWeight);
             int tw = 0;
             for (int i = 0; i < playerBuildPoints.Length; i++)
             {
                 tw += playerBuildPoints[i].weight;
-                if (r <= tw)
+                if (r < tw)
                 {
                     return playerBuildPoints[i];
                 }
@@ -102,12 +102,12 @@ namespace Assets.Game.Scripts.TNetGame.Game
 
         public PositionPoint RandomGetItemBuildPointByWeight()
         {
-            int r = Random.Range(0, itemBuildPointsTotalWeight+1);
+            int r = Random.Range(0, itemBuildPointsTotalWeight);
             int tw = 0;
             for (int i = 0; i < itemBuildPoints.Length; i++)
             {
                 tw += itemBuildPoints[i].weight;
-                if (r <= tw)
+                if (r < tw)
                 {
                     return itemBuildPoints[i];
                 }

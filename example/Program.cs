@@ -1,0 +1,85 @@
+// The host: Unity's part. It starts the first scene, runs the engine stand-in's frames and reads
+// touches, keys and editor-wired calls from standard input, one per line:
+//   press NAME | key escape | call TYPE.METHOD [ARGS] | wait SECONDS | quit
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            EngineHost.Reset();
+            Scenes.Start();
+            EngineHost.Run(0.5f);
+            PrintLabels();
+            string line;
+            while (!EngineHost.quit && (line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                Console.WriteLine("> " + line.Trim());
+                float seconds = 0.25f;
+                switch (words[0])
+                {
+                    case "press":
+                        GameObject target = EngineHost.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == words[1]);
+                        if (target == null) Console.WriteLine("no active object " + words[1]);
+                        else UICamera.Press(target);
+                        break;
+                    case "key":
+                        EngineHost.PressKey(KeyCode.Escape);
+                        break;
+                    case "call":
+                        Call(words);
+                        break;
+                    case "wait":
+                        seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "quit":
+                        return;
+                    default:
+                        Console.WriteLine("unknown command " + words[0]);
+                        continue;
+                }
+                EngineHost.Run(seconds);
+                PrintLabels();
+            }
+        }
+
+        /// <summary>A public method of a live component, as a button wired in the editor would call it.</summary>
+        private static void Call(string[] words)
+        {
+            int dot = words[1].LastIndexOf('.');
+            string typeName = words[1].Substring(0, dot), methodName = words[1].Substring(dot + 1);
+            string[] args = words.Skip(2).ToArray();
+            Component component = EngineHost.Objects.Where(o => o.activeInHierarchy)
+                .SelectMany(o => o.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == typeName);
+            MethodInfo method = component == null ? null : component.GetType().GetMethods()
+                .FirstOrDefault(m => m.Name == methodName && !m.IsStatic && m.GetParameters().Length == args.Length);
+            if (method == null)
+            {
+                Console.WriteLine("no live " + typeName + " with " + methodName + "(" + args.Length + " arguments)");
+                return;
+            }
+            object[] values = method.GetParameters()
+                .Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            method.Invoke(component, values);
+        }
+
+        private static void PrintLabels()
+        {
+            foreach (GameObject o in EngineHost.Objects.Where(o => o.activeInHierarchy))
+            {
+                foreach (UILabel label in o.GetComponents<UILabel>())
+                {
+                    if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + o.name + ": " + label.text);
+                }
+            }
+        }
+    }
+}

@@ -16,7 +16,8 @@ namespace Example
             EngineHost.Reset();
             Scenes.Start();
             EngineHost.Run(0.5f);
-            PrintLabels();
+            string[] shown = Labels();
+            Print(shown);
             string line;
             while (!EngineHost.quit && (line = Console.ReadLine()) != null)
             {
@@ -46,8 +47,12 @@ namespace Example
                         Console.WriteLine("unknown command " + words[0]);
                         continue;
                 }
+                // A label shown by the line itself and gone before its frames end (a tip) is printed too.
+                string[] atOnce = Labels();
                 EngineHost.Run(seconds);
-                PrintLabels();
+                string[] now = Labels();
+                Print(now.Concat(atOnce.Except(now).Except(shown).Select(l => l + " (briefly)")));
+                shown = now;
             }
         }
 
@@ -66,20 +71,29 @@ namespace Example
                 Console.WriteLine("no live " + typeName + " with " + methodName + "(" + args.Length + " arguments)");
                 return;
             }
-            object[] values = method.GetParameters()
-                .Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            method.Invoke(component, values);
+            try
+            {
+                object[] values = method.GetParameters()
+                    .Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                method.Invoke(component, values);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+            }
         }
 
-        private static void PrintLabels()
+        /// <summary>The text of each visible label, with its object's name.</summary>
+        private static string[] Labels()
         {
-            foreach (GameObject o in EngineHost.Objects.Where(o => o.activeInHierarchy))
-            {
-                foreach (UILabel label in o.GetComponents<UILabel>())
-                {
-                    if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + o.name + ": " + label.text);
-                }
-            }
+            return EngineHost.Objects.Where(o => o.activeInHierarchy)
+                .SelectMany(o => o.GetComponents<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).Select(l => o.name + ": " + l.text))
+                .ToArray();
+        }
+
+        private static void Print(System.Collections.Generic.IEnumerable<string> labels)
+        {
+            foreach (string label in labels) Console.WriteLine("  " + label);
         }
     }
 }

@@ -36,6 +36,7 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Loaded assets are plain managed objects here: the garbage collector frees them.</summary>
         public static void UnloadUnusedAssets() { }
     }
 

@@ -95,8 +95,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static void DeleteAll() { Values.Clear(); }
-
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
@@ -146,12 +144,6 @@ namespace UnityEngine
         {
             Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             return new Vector3(p.x + pixelWidth / 2f, p.y + pixelHeight / 2f, p.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            var p = new Vector3(position.x - pixelWidth / 2f, position.y - pixelHeight / 2f, position.z);
-            return transform.rotation * p + transform.position;
         }
     }
 

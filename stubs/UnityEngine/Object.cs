@@ -124,16 +124,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>()
-        {
-            foreach (GameObject go in transform.Hierarchy())
-            {
-                Component c = go.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
-
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -172,8 +162,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
@@ -195,15 +183,11 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) EngineHost.Call(this, value ? "OnEnable" : "OnDisable", null);
             }
         }
-
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { EngineHost.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     public class Transform : Component
@@ -221,12 +205,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
         public Vector3 lossyScale
         {

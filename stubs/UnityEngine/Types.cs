@@ -11,8 +11,6 @@ namespace UnityEngine
         public float x, y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-
-        public override string ToString() { return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ")"; }
     }
 
     [Serializable]
@@ -47,8 +45,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         internal static Vector3 InverseScale(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
-
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -152,8 +148,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
 
-        public static float unscaledTime { get; private set; }
-
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float dt)
@@ -161,13 +155,12 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             _deltaTime = dt * timeScale;
-            unscaledTime += dt;
             time += _deltaTime;
         }
 
         internal static void Reset()
         {
-            _deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            _deltaTime = unscaledDeltaTime = time = 0;
             frameCount = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;

@@ -1,6 +1,6 @@
 // The host: Unity's part. It starts the first scene, runs the engine stand-in's frames and reads
 // touches, keys and editor-wired calls from standard input, one per line:
-//   press NAME | key escape | call TYPE.METHOD [ARGS] | wait SECONDS | quit
+//   press NAME | drag NAME DX | key escape | call TYPE.METHOD [ARGS] | wait SECONDS | quit
 using System;
 using System.Globalization;
 using System.Linq;
@@ -28,9 +28,11 @@ namespace Example
                 switch (words[0])
                 {
                     case "press":
+                    case "drag":
                         GameObject target = EngineHost.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == words[1]);
                         if (target == null) Console.WriteLine("no active object " + words[1]);
-                        else UICamera.Press(target);
+                        else if (words[0] == "press") UICamera.Press(target);
+                        else UICamera.Drag(target, new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), 0));
                         break;
                     case "key":
                         EngineHost.PressKey(KeyCode.Escape);

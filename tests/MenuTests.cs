@@ -28,6 +28,9 @@ public class MenuTests : EngineTest
 
     static UIStart StartMenu() { UIStart s = Open<UIStart>("UIStart"); s.Reset(); EngineHost.Frame(); return s; }
 
+    /// <summary>The program's start, as the host runs it: the start scene's menu.</summary>
+    static UIStart Started() { Example.Scenes.Start(); EngineHost.Run(0.2f); return Find<UIStart>(); }
+
     static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     [Fact]
@@ -83,13 +86,12 @@ public class MenuTests : EngineTest
     public void GarageBrowsesSelectsAndExchanges()
     {
         Data.debris = 100; Data.ownedCarIDs.Add(2);
-        UISelectCar garage = Open<UISelectCar>("UISelectCar");
-        garage.go_StarLevels = new[] { new GameObject("star1"), new GameObject("star2") };
-        garage.Reset();
+        Press(Started().but_SelectCar);
+        UISelectCar garage = Find<UISelectCar>();
         Assert.Equal(("RANDOM", "2/5"), (garage.lab_CarName.text, garage.lab_Tips.text));
-        System.Action<int> drag = n => { for (int i = 0; i < System.Math.Abs(n); i++) Find<ScrollView3D>().myGameObject.SendMessage("OnDrag", new Vector2(-n, 0)); };
+        System.Action<int> drag = n => { for (int i = 0; i < System.Math.Abs(n); i++) UICamera.Drag(Find<ScrollView3D>().myGameObject, new Vector2(-n, 0)); };
         drag(2);
-        Assert.Equal(("BUGGY", "30", true, true, true), (garage.lab_CarName.text, garage.lab_Exchange.text, garage.spr_Lock.activeSelf, garage.but_Exchange.activeSelf, garage.go_StarLevels[0].activeSelf));
+        Assert.Equal(("BUGGY", "30", true, true, true, false), (garage.lab_CarName.text, garage.lab_Exchange.text, garage.spr_Lock.activeSelf, garage.but_Exchange.activeSelf, garage.go_StarLevels[0].activeSelf, garage.go_StarLevels[1].activeSelf));
         Press(garage.but_Exchange);
         Assert.Equal((70, "BUGGY"), (Data.debris, Find<UIGetCar>().lab_CarName.text));
         drag(5);
@@ -124,10 +126,9 @@ public class MenuTests : EngineTest
     [Fact]
     public void SettingsApplyAndSurviveRestart()
     {
-        Example.Scenes.Start();
-        EngineHost.Run(0.2f);
+        UIStart start = Started();
         Assert.Equal((1f, 1), (AudioListener.volume, QualitySettings.GetQualityLevel()));
-        Press(Find<UIStart>().but_Sets);
+        Press(start.but_Sets);
         UISettings settings = Find<UISettings>();
         Press(settings.but_Sound);
         Press(settings.but_Shadow);
@@ -149,33 +150,29 @@ public class MenuTests : EngineTest
         Assert.Equal("礼品码", Find<UIGiftCode>().lab_Title.text);
         Press(settings.but_Close);
         Restart();
-        Example.Scenes.Start();
-        EngineHost.Run(0.2f);
-        Assert.Equal((0f, 0, 1, "设置"), (AudioListener.volume, QualitySettings.GetQualityLevel(), Data.controlMode, Find<UIStart>().lab_Settings.text));
+        Assert.Equal("设置", Started().lab_Settings.text);
+        Assert.Equal((0f, 0, 1), (AudioListener.volume, QualitySettings.GetQualityLevel(), Data.controlMode));
     }
 
     [Fact]
     public void ShopSellsOnlyWhenPaid()
     {
-        UISelectCar garage = Open<UISelectCar>("UISelectCar");
-        garage.Reset();
+        Press(Started().but_SelectCar);
+        UISelectCar garage = Find<UISelectCar>();
         Press(garage.but_Shop);
         UIShop shop = Find<UIShop>();
-        UIShopCar[] cars = { Open<UIShopCar>("UIShopCar"), Open<UIShopCar>("UIShopCar") };
-        cars[0].id = 0; cars[1].id = 1;
-        UIShopGold gold = Open<UIShopGold>("UIShopGold");
-        gold.productID = "gold_small";
-        cars[0].shop = cars[1].shop = gold.shop = shop;
-        shop.ui_ShopCars = cars;
-        Press(shop.but_SelectGoldUI);
+        UIShopCar[] cars = shop.ui_ShopCars;
+        UIShopGold gold = shop.ui_ShopGolds[0];
         Assert.Equal((false, true, "GET", true), (cars[0].myUIButton.isEnabled, cars[0].gam_Get.activeSelf, cars[0].lab_Get.text, cars[1].myUIButton.isEnabled));
         Press(cars[1].myGameObject);
+        Press(shop.but_SelectGoldUI);
         Press(gold.myGameObject);
         Assert.True(Label("PAYMENT NOT COMPLETED"));
         Assert.Equal((1, 0), (Data.ownedCarIDs.Count, Data.gold));
         StoreHelper.Instance.SetPaying(true);
-        Press(cars[1].myGameObject);
         Press(gold.myGameObject);
+        Press(shop.but_SelectCarUI);
+        Press(cars[1].myGameObject);
         Assert.Equal(("2/5", "500", false), (garage.lab_Tips.text, garage.lab_Gold.text, cars[1].myUIButton.isEnabled));
         Press(shop.but_RestorePurchase);
         Assert.Contains("no purchases to restore", Log);

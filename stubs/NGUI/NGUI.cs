@@ -123,4 +123,10 @@ public static class UICamera
 		go.SendMessage("OnPress", false);
 		if (go.activeInHierarchy) go.SendMessage("OnClick");
 	}
+
+	/// <summary>A drag on go while it is shown: OnDrag with the move since the last one.</summary>
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		if (go.activeInHierarchy) go.SendMessage("OnDrag", delta);
+	}
 }

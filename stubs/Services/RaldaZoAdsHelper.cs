@@ -1,5 +1,6 @@
 // Stands in for RaldaZoAdsHelper, the game's bridge to its ad network (rewarded videos, interstitials,
-// statistics). There is no ad network here: no video is filled unless a test offers one.
+// statistics). There is no ad network here: no video is filled unless the setting ADS_VIDEO_REWARD
+// (gold) or a test offers one.
 using System;
 using UnityEngine;
 
@@ -21,6 +22,11 @@ public class RaldaZoAdsHelper
 
     // The reward of the one rewarded video on offer; 0 when none is.
     private int _videoReward;
+
+    private RaldaZoAdsHelper()
+    {
+        int.TryParse(Environment.GetEnvironmentVariable("ADS_VIDEO_REWARD"), out _videoReward);
+    }
 
     /// <summary>
     /// Test only: a rewarded video worth this much gold can be shown once.

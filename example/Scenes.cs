@@ -33,14 +33,13 @@ namespace Example
         private static void FillPrefabs()
         {
             UIShop shop = Resources.Load<GameObject>(PathData.UI_PATH + "UIShop").GetComponent<UIShop>();
-            shop.ui_ShopGolds = Resources.Load<TextAsset>(PathData.CONFIG_PATH + "Gold").text.Split('\n').Skip(1)
-                .Where(line => line.Trim().Length > 0).Select(line =>
-                {
-                    UIShopGold entry = Entry<UIShopGold>(shop.panel_Gold, line.Split(',')[0]);
-                    entry.productID = entry.name;
-                    entry.shop = shop;
-                    return entry;
-                }).ToArray();
+            shop.ui_ShopGolds = GlobalRes.ReadTable("Gold").Select(row =>
+            {
+                UIShopGold entry = Entry<UIShopGold>(shop.panel_Gold, row[0]);
+                entry.productID = row[0];
+                entry.shop = shop;
+                return entry;
+            }).ToArray();
             shop.ui_ShopCars = GlobalRes.Instance.carModels.Select(carModel =>
             {
                 UIShopCar entry = Entry<UIShopCar>(shop.panel_Car, carModel.productID);

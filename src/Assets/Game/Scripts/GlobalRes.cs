@@ -39,12 +39,12 @@ namespace Assets.Game.Scripts
         private GlobalRes()
         {
             // Columns: id,name_EN,debris,starLevel,path_TNet,productID
-            foreach (string[] row in readTable("Car"))
+            foreach (string[] row in ReadTable("Car"))
             {
                 carModels.Add(new CarModel { id = int.Parse(row[0]), name_EN = row[1], debris = int.Parse(row[2]), starLevel = int.Parse(row[3]), path_TNet = row[4], productID = row[5] });
             }
             // Columns: productID,gold
-            foreach (string[] row in readTable("Gold"))
+            foreach (string[] row in ReadTable("Gold"))
             {
                 _golds[row[0]] = int.Parse(row[1]);
             }
@@ -53,7 +53,7 @@ namespace Assets.Game.Scripts
         /// <summary>
         /// The rows of a CSV table under Config, header and blank lines left out.
         /// </summary>
-        private static IEnumerable<string[]> readTable(string name)
+        public static IEnumerable<string[]> ReadTable(string name)
         {
             string[] lines = Resources.Load<TextAsset>(PathData.CONFIG_PATH + name).text.Split('\n');
             for (int i = 1; i < lines.Length; i++)

@@ -172,6 +172,12 @@ public class ELRORELTests : EngineTest
         Assert.Equal(2, fired); // no time passes while paused
         timers.Update(0.5f);
         Assert.Equal(3, fired);
+        int before = 0, after = 0; // a callback clearing the list: removed timers don't tick
+        timers.Regist(t => after++, 1f, -1);
+        timers.Regist(t => timers.RemoveAll(), 1f);
+        timers.Regist(t => before++, 1f, -1);
+        timers.Update(1f);
+        Assert.Equal((1, 0, 0), (before, after, timers.count));
     }
 
     [Fact]

@@ -221,13 +221,14 @@ namespace ELROREL.Core.Manager
             // accumulated.
             if (this._isPause) { return; }
 
-            // Backwards iteration lets Stop timers be removed in place. Timers registered from a
-            // callback are appended and first tick on the next Update.
-            for (int i = _timers.Count - 1; i >= 0; i--)
+            // Walks a copy, backwards, so a callback may remove timers: those it removed are not
+            // ticked. Timers registered from a callback first tick on the next Update.
+            Timer[] timers = this._timers.ToArray();
+            for (int i = timers.Length - 1; i >= 0; i--)
             {
-                if (this._timers[i].Tick(deltaTime) == TimerStateType.Stop)
+                if (this._timers.Contains(timers[i]) && timers[i].Tick(deltaTime) == TimerStateType.Stop)
                 {
-                    this._timers.Remove(this._timers[i]);
+                    this._timers.Remove(timers[i]);
                 }
             }
         }

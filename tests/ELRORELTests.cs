@@ -16,7 +16,7 @@ public class ELRORELTests : EngineTest
     public void TimeManagerTicksTimersOnUnscaledTime()
     {
         TimerManager timers = TimeManager.Instance.timerManager;
-        Assert.Same(gbb.ManagerObject, TimeManager.Instance.gameObject);
+        Assert.Same(Global.ManagerObject, TimeManager.Instance.gameObject);
         int once = 0, thrice = 0, endless = 0;
         Action<Timer> both = t => { };
         timers.Regist(t => once++, 1f);
@@ -72,7 +72,7 @@ public class ELRORELTests : EngineTest
     [Fact]
     public void UIWidgetsWork()
     {
-        UIManager ui = gbb.GetUIManager;
+        UIManager ui = Global.GetUIManager;
         MyMenu menu = ui.OpenUI<MyMenu>("MyMenu");
         MyMenuItem item = new GameObject("item").AddComponent<MyMenuItem>();
         MyMenuItem chosen = null;
@@ -183,9 +183,9 @@ public class ELRORELTests : EngineTest
     [Fact]
     public void UIManagerBufferReusesClosedAndForgetsCleared()
     {
-        UIManager ui = gbb.GetUIManager;
+        UIManager ui = Global.GetUIManager;
         GameObject first = ui.OpenUI("MyStayTips");
-        Assert.Same(gbb.ManagerObject.transform, first.transform.parent);
+        Assert.Same(Global.ManagerObject.transform, first.transform.parent);
         ui.CloseUI(first);
         Assert.False(first.activeSelf);
         Assert.Same(first, ui.OpenUI("MyStayTips"));

@@ -12,7 +12,7 @@ public class MenuTests : EngineTest
 {
     static GameLocalData Data { get { return GameLocalDataHelper.Instance.data; } }
 
-    static T Open<T>(string name) where T : Component { return gbb.GetUIManager.OpenUI<T>(name); }
+    static T Open<T>(string name) where T : Component { return Global.GetUIManager.OpenUI<T>(name); }
 
     static T Find<T>() where T : Component
     {
@@ -63,7 +63,7 @@ public class MenuTests : EngineTest
         Assert.NotNull(Find<UIClassicMode>());
         Press(StartMenu().but_Multiplayer);
         Assert.Equal("tnet-lobby", Scene);
-        Assert.True(gbb.GetUIManager.SwitchScene().myGameObject.activeSelf);
+        Assert.True(Global.GetUIManager.SwitchScene().myGameObject.activeSelf);
         StartMenu();
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Frame();

@@ -56,7 +56,7 @@ public class MultiplayerTests : EngineTest
         var entry = new ServerList.Entry { externalAddress = new IPEndPoint(IPAddress.Loopback, 7777), internalAddress = new IPEndPoint(IPAddress.Parse("10.255.255.1"), 7777) };
         lobby.JoinRoom(entry);
         EngineHost.Run(0.5f);
-        Assert.StartsWith("Unable to connect", gbb.GetUIManager.Alert().label.text);
+        Assert.StartsWith("Unable to connect", Global.GetUIManager.Alert().label.text);
         TNServerInstance.Start(7777, 0, 0, "server.dat", TNServerInstance.Type.Tcp); // the listed host
         lobby.JoinRoom(entry); // reached only through the external address
         EngineHost.Run(2);

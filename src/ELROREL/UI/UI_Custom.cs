@@ -53,10 +53,10 @@ namespace ELROREL.UI {
 		void OnPress(bool isPressed) {
 			if (isPressed){
 				if(!string.IsNullOrEmpty(pressDownSound))
-					ELROREL.Core.gbb.GetSoundManager.PlayEF(pressDownSound, 1f, 1f);
+					ELROREL.Core.Global.GetSoundManager.PlayEF(pressDownSound, 1f, 1f);
 			}else{
 				if(!string.IsNullOrEmpty(pressUpSound))
-					ELROREL.Core.gbb.GetSoundManager.PlayEF(pressUpSound, 1f, 1f);
+					ELROREL.Core.Global.GetSoundManager.PlayEF(pressUpSound, 1f, 1f);
 			}
 		}
 	}

@@ -23,7 +23,7 @@ namespace Assets.Game.Scripts
             {
                 QualitySettings.DecreaseLevel();
             }
-            gbb.GetUIManager.OpenUI("UIStart").GetComponent<UIStart>().Reset();
+            Global.GetUIManager.OpenUI("UIStart").GetComponent<UIStart>().Reset();
         }
     }
 }

@@ -18,13 +18,13 @@ namespace ELROREL.Core.Manager
         }
 
         /// <summary>
-        /// The component is created on gbb.ManagerObject the first time it is needed.
+        /// The component is created on Global.ManagerObject the first time it is needed.
         /// </summary>
         public static void Regist()
         {
             if (_instance == null)
             {
-                _instance = gbb.ManagerObject.AddComponent<TimeManager>();
+                _instance = Global.ManagerObject.AddComponent<TimeManager>();
             }
         }
 

@@ -6,7 +6,7 @@ namespace ELROREL.Core.Manager
     using ELROREL.UI;
 
     /// <summary>
-    /// Opens the UI prefabs under PathData.UI_PATH as children of gbb.ManagerObject.
+    /// Opens the UI prefabs under PathData.UI_PATH as children of Global.ManagerObject.
     /// </summary>
     public class UIManager : MonoBehaviour
     {
@@ -108,7 +108,7 @@ namespace ELROREL.Core.Manager
         private GameObject InstantiateUI(string path)
         {
             GameObject go = Instantiate(Resources.Load<GameObject>(PathData.UI_PATH + path));
-            go.transform.SetParent(gbb.ManagerObject.transform, false);
+            go.transform.SetParent(Global.ManagerObject.transform, false);
             return go;
         }
     }

@@ -104,8 +104,8 @@ namespace Assets.Game.Scripts.TNetGame
             // when unpaused.
             countdown = 180;
             scoreRedTeam = scoreBlueTeam = 0;
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(1);
-            ELROREL.Core.gbb.GetUIManager.OpenUI<UITNetGame>("TNetGame/UITNetGame").Reset(this);
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(1);
+            ELROREL.Core.Global.GetUIManager.OpenUI<UITNetGame>("TNetGame/UITNetGame").Reset(this);
         }
 
         protected IEnumerator Start()
@@ -162,13 +162,13 @@ namespace Assets.Game.Scripts.TNetGame
             {
                 onAlert(msg);
             }
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(1);
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(1);
         }
 
         protected void OnDisconnect()
         {
             Debuger.Log("[TNetGameManager]:OnDisconnect");
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(0, delegate () {
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(0, delegate () {
                 UnityEngine.SceneManagement.SceneManager.LoadScene("tnet-lobby");
             });
         }
@@ -207,7 +207,7 @@ namespace Assets.Game.Scripts.TNetGame
         {
             var player = Instantiate(prefab, position, Quaternion.Euler(angle)).GetComponent<TNetPlayer>();
             Instantiate(GlobalRes.Instance.Effect_BrushPlayer, position, Quaternion.identity);
-            ELROREL.Core.gbb.GetSoundManager.PlayEF(GlobalRes.Instance.Sound_BrushPlayer, 1, 1);
+            ELROREL.Core.Global.GetSoundManager.PlayEF(GlobalRes.Instance.Sound_BrushPlayer, 1, 1);
             return player.controller.myGameObject;
         }
 
@@ -232,7 +232,7 @@ namespace Assets.Game.Scripts.TNetGame
         {
             isPause = true;
             calculateResultData();
-            ELROREL.Core.gbb.GetUIManager.OpenUI<UITNetTimeOver>("TNetGame/UITNetTimeOver").Reset();
+            ELROREL.Core.Global.GetUIManager.OpenUI<UITNetTimeOver>("TNetGame/UITNetTimeOver").Reset();
         }
 
         [RFC]
@@ -258,7 +258,7 @@ namespace Assets.Game.Scripts.TNetGame
 
         private void joinRoomChannel()
         {
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(0, delegate () {
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(0, delegate () {
                 TNManager.JoinChannel(TNetLobbyManager.ROOM_CHANNEL_ID, "tnet-room", false, TNetLobbyManager.MAX_PLAYER_LIMIT);
             });
         }

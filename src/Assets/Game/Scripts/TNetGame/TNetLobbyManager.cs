@@ -32,8 +32,8 @@ namespace Assets.Game.Scripts.TNetGame
             TNManager.onError += OnError;
             TNManager.onConnect += OnConnect;
             SyncTNetPlayerNameAndServerName();
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(1, null);
-            ELROREL.Core.gbb.GetUIManager.OpenUI<UITNetLobby>("TNetGame/UITNetLobby").Reset(this);
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(1, null);
+            ELROREL.Core.Global.GetUIManager.OpenUI<UITNetLobby>("TNetGame/UITNetLobby").Reset(this);
         }
         
         protected void OnDestroy()
@@ -53,7 +53,7 @@ namespace Assets.Game.Scripts.TNetGame
             {
                 onAlert(msg);
             }
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(1);
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(1);
         }
 
         protected void OnConnect(bool success, string message)
@@ -71,7 +71,7 @@ namespace Assets.Game.Scripts.TNetGame
 
         private void joinRoomChannel()
         {
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(0, delegate () {
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(0, delegate () {
                 TNManager.JoinChannel(ROOM_CHANNEL_ID, "tnet-room", false, MAX_PLAYER_LIMIT);
             });
         }

@@ -42,8 +42,8 @@ namespace Assets.Game.Scripts.UI
 		{
 			if(!state)
 			{
-				gbb.GetUIManager.CloseUI(myGameObject);
-				gbb.GetUIManager.OpenUI("UIStart").GetComponent<UIStart>().Reset();
+				Global.GetUIManager.CloseUI(myGameObject);
+				Global.GetUIManager.OpenUI("UIStart").GetComponent<UIStart>().Reset();
 			}
 		}
 

@@ -50,7 +50,7 @@ namespace Assets.Game.Scripts.UI
 		{
 			if(!state)
 			{
-				gbb.GetUIManager.CloseUI(myGameObject);
+				Global.GetUIManager.CloseUI(myGameObject);
 			}
 		}
 

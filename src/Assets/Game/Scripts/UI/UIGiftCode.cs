@@ -42,7 +42,7 @@ namespace Assets.Game.Scripts.UI
 		{
 			if(!state)
 			{
-				gbb.GetUIManager.CloseUI(myGameObject);
+				Global.GetUIManager.CloseUI(myGameObject);
 			}
 		}
 

@@ -53,7 +53,7 @@ namespace Assets.Game.Scripts.UI
 		{
 			if(!state)
 			{
-				gbb.GetUIManager.CloseUI(myGameObject);
+				Global.GetUIManager.CloseUI(myGameObject);
 				if(_callback != null)
 				{
 					_callback();

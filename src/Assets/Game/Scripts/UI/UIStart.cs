@@ -191,8 +191,8 @@ namespace Assets.Game.Scripts.UI
             {
                 closeUIStartAndPlayTween(() =>
                 {
-                    gbb.GetUIManager.CloseUI(myGameObject);
-                    gbb.GetUIManager.OpenUI("UISelectCar").GetComponent<UISelectCar>().Reset();
+                    Global.GetUIManager.CloseUI(myGameObject);
+                    Global.GetUIManager.OpenUI("UISelectCar").GetComponent<UISelectCar>().Reset();
                 });
             }
         }
@@ -211,8 +211,8 @@ namespace Assets.Game.Scripts.UI
             {
                 closeUIStartAndPlayTween(() =>
                 {
-                    gbb.GetUIManager.CloseUI(myGameObject);
-                    gbb.GetUIManager.OpenUI("UISettings").GetComponent<UISettings>().Reset();
+                    Global.GetUIManager.CloseUI(myGameObject);
+                    Global.GetUIManager.OpenUI("UISettings").GetComponent<UISettings>().Reset();
                 });
             }
         }
@@ -225,8 +225,8 @@ namespace Assets.Game.Scripts.UI
                 {
                     // The scene transition plays first; the menu closes and the lobby loads only
                     // when it ends.
-                    gbb.GetUIManager.SwitchScene().Play(0, ()=> {
-                        gbb.GetUIManager.CloseUI(myGameObject);
+                    Global.GetUIManager.SwitchScene().Play(0, ()=> {
+                        Global.GetUIManager.CloseUI(myGameObject);
                         LoadHelper.LoadScene("tnet-lobby");
                     });
                 });
@@ -243,8 +243,8 @@ namespace Assets.Game.Scripts.UI
                 }
                 closeUIStartAndPlayTween(() =>
                 {
-                    gbb.GetUIManager.CloseUI(myGameObject);
-                    gbb.GetUIManager.OpenUI<UIClassicMode>("UIClassicMode").Reset();
+                    Global.GetUIManager.CloseUI(myGameObject);
+                    Global.GetUIManager.OpenUI<UIClassicMode>("UIClassicMode").Reset();
                 });
             }
         }
@@ -253,7 +253,7 @@ namespace Assets.Game.Scripts.UI
         {
             if (state == false)
             {
-                gbb.GetUIManager.OpenUI<UIShop>("UIShop").SwitchUI(UIShopOpenType.Gold);
+                Global.GetUIManager.OpenUI<UIShop>("UIShop").SwitchUI(UIShopOpenType.Gold);
             }
         }
 
@@ -261,7 +261,7 @@ namespace Assets.Game.Scripts.UI
         {
             if (state == false)
             {
-                gbb.GetUIManager.Tips(LanguageHelper.Instance.GetString("Open soon"));
+                Global.GetUIManager.Tips(LanguageHelper.Instance.GetString("Open soon"));
             }
         }
 
@@ -282,10 +282,10 @@ namespace Assets.Game.Scripts.UI
                         
                         // The start screen closes, and the gold box reopens and resets it through
                         // the callback.
-                        gbb.GetUIManager.CloseUI(myGameObject);
-                        gbb.GetUIManager.OpenUI<UIGoldBox>("UIGoldBox").Reset(data, () =>
+                        Global.GetUIManager.CloseUI(myGameObject);
+                        Global.GetUIManager.OpenUI<UIGoldBox>("UIGoldBox").Reset(data, () =>
                         {
-                            gbb.GetUIManager.OpenUI<UIStart>("UIStart").Reset();
+                            Global.GetUIManager.OpenUI<UIStart>("UIStart").Reset();
                         });
                         RaldaZoAdsHelper.Instance.StatisticsGoldAdd(data);
                     }
@@ -294,7 +294,7 @@ namespace Assets.Game.Scripts.UI
                         // On failure, availability is checked again so the button can come back,
                         // and the error is shown.
                         RaldaZoAdsHelper.Instance.CheckIsShowAdButton(1001, setRewardsButtonActive);
-                        gbb.GetUIManager.Alert().Show(error);
+                        Global.GetUIManager.Alert().Show(error);
                     }
                 });
             }

@@ -66,7 +66,7 @@ namespace Assets.Game.Scripts.UI
         {
             // The title closes itself before the callback runs, so the callback can open the next
             // UI.
-            gbb.GetUIManager.CloseUIAndClearUIBuffer(myGameObject);
+            Global.GetUIManager.CloseUIAndClearUIBuffer(myGameObject);
             if (callback != null)
             {
                 callback();

@@ -31,7 +31,7 @@ namespace Assets.Game.Scripts.TNetGame.Room
         {
             Instance = this;
             TNManager.onJoinChannel += OnJoinChannel;
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(1);
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(1);
         }
 
         protected void OnDestroy()
@@ -111,7 +111,7 @@ namespace Assets.Game.Scripts.TNetGame.Room
                 }
             }
             _isStarting = true;
-            ELROREL.Core.gbb.GetUIManager.SwitchScene().Play(0, delegate () {
+            ELROREL.Core.Global.GetUIManager.SwitchScene().Play(0, delegate () {
                 TNManager.LoadLevel("tnet-game");
             });
         }

@@ -38,12 +38,12 @@ namespace Assets.Game.Scripts.UI.TNetGame
 
         private void onAlertHandler(string msg)
         {
-            gbb.GetUIManager.Alert().Show(msg);
+            Global.GetUIManager.Alert().Show(msg);
         }
 
         private void onDestroyHandler()
         {
-            gbb.GetUIManager.CloseUIAndClearUIBuffer(myGameObject);
+            Global.GetUIManager.CloseUIAndClearUIBuffer(myGameObject);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Assets.Game.Scripts.TNetGame.Game.Player
                         if(tnetPlayer.controller.myRigidbody.velocity.y < -4)
                         {
                             Instantiate(GlobalRes.Instance.Effect_HitGround, tnetPlayer.controller.myRigidbody.position, Quaternion.identity);
-                            ELROREL.Core.gbb.GetSoundManager.PlayEF(GlobalRes.Instance.Sound_HitGround, ELROREL.Core.gbb.GetRandomPitch(0.2f), 1f);
+                            ELROREL.Core.Global.GetSoundManager.PlayEF(GlobalRes.Instance.Sound_HitGround, ELROREL.Core.Global.GetRandomPitch(0.2f), 1f);
                         }
                     }
                 }

@@ -7,7 +7,7 @@ namespace ELROREL.Core
     /// Global access to the managers. They live as components on one object that is made on
     /// first use and kept across scenes.
     /// </summary>
-    public class gbb
+    public class Global
     {
         private static GameObject _managerObject = null;
 
@@ -59,12 +59,5 @@ namespace ELROREL.Core
         {
             return 1f + Random.Range(-range, range);
         }
-    }
-
-    /// <summary>
-    /// gbb under another name.
-    /// </summary>
-    public class Global : gbb
-    {
     }
 }

@@ -53,9 +53,9 @@ public class ELRORELTests : EngineTest
     public void SaveDataSurvivesReload()
     {
         LocalSaveData.SaveData("{\"gold\":5}");
-        Assert.Equal("{\"gold\":5}", LocalSaveData.GetDate());
+        Assert.Equal("{\"gold\":5}", LocalSaveData.GetData());
         Restart();
-        Assert.Equal("{\"gold\":5}", LocalSaveData.GetDate());
+        Assert.Equal("{\"gold\":5}", LocalSaveData.GetData());
     }
 
     [Fact]

@@ -14,11 +14,9 @@ namespace ELROREL.Core.Data
             PlayerPrefs.Save();
         }
 
-        public static string GetDate()
+        public static string GetData()
         {
-            string data = string.Empty;
-            data = PlayerPrefs.GetString("data", string.Empty);
-            return data;
+            return PlayerPrefs.GetString("data", string.Empty);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Assets.Game.Scripts.Data
 
         private GameLocalDataHelper()
         {
-            string json = LocalSaveData.GetDate();
+            string json = LocalSaveData.GetData();
             data = string.IsNullOrEmpty(json) ? new GameLocalData() : JsonUtility.FromJson<GameLocalData>(json);
         }
 

@@ -89,9 +89,9 @@ namespace Assets.Game.Scripts.UI
             eff_SelectCar.SetActive(GameLocalDataHelper.Instance.data.selectCarID == -1 && GameLocalDataHelper.Instance.data.ownedCarIDs.Count > 1);
 
             // The Play hint stays while guid is below 1, and pressing Play raises it to 1. The
-            // garage hint shows only when guid is exactly 3.
+            // garage hint shows only when guid is exactly ENTER.
             guid_Arrow.SetActive(GameLocalDataHelper.Instance.data.guid < 1);
-            guid_Arrow_SelectCar.SetActive(GameLocalDataHelper.Instance.data.guid == 3);
+            guid_Arrow_SelectCar.SetActive(GameLocalDataHelper.Instance.data.guid == GameGuideState.ENTER);
 
             if (player != null)
             {

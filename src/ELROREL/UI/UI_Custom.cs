@@ -216,19 +216,19 @@ namespace ELROREL.UI {
 				// frame.
 				if (container.width != contentWidth || container.height != contentHeight) 
 				{
-					float scaleConefficient = 1;
+					float scaleCoefficient = 1;
 					if (refer == ZoomRefer.Height) 
 					{
 						// Scaling only ever shrinks. With Height, the width decides: 960 against
 						// 1280 gives 0.75. A zero content size always yields 1.
-						scaleConefficient = container.width >= contentWidth ? 1 : container.width * 1f / contentWidth;
+						scaleCoefficient = container.width >= contentWidth ? 1 : container.width * 1f / contentWidth;
 					} 
 					else 
 					{
-						scaleConefficient = container.height >= contentHeight ? 1 : container.height * 1f / contentHeight;
+						scaleCoefficient = container.height >= contentHeight ? 1 : container.height * 1f / contentHeight;
 					}
 					
-					myTransform.localScale = new Vector3(scaleConefficient, scaleConefficient, scaleConefficient);
+					myTransform.localScale = new Vector3(scaleCoefficient, scaleCoefficient, scaleCoefficient);
 					
 					_needZoom = false;
 				}

@@ -143,12 +143,12 @@ namespace Assets.Game.Scripts.UI
         /// </summary>
         void setRewardsButtonActive(int status)
         {
-            var bl = status > 0;
+            var isActive = status > 0;
             if (con_Rewards != null)
             {
-                con_Rewards.SetActive(bl);
+                con_Rewards.SetActive(isActive);
             }
-            if (bl && con_Rewards != null && play_Rewards != null)
+            if (isActive && con_Rewards != null && play_Rewards != null)
             {
                 lab_Rewards.text = "+" + status + LanguageHelper.Instance.GetString("GOLD");
                 play_Rewards.Play(true);
@@ -275,19 +275,19 @@ namespace Assets.Game.Scripts.UI
                 {
                     if (result)
                     {
-                        int data = 0;
-                        // If rewards is not a number, TryParse leaves data at 0 and a 0-gold box
+                        int gold = 0;
+                        // If rewards is not a number, TryParse leaves gold at 0 and a 0-gold box
                         // still opens.
-                        int.TryParse(rewards, out data);
+                        int.TryParse(rewards, out gold);
                         
                         // The start screen closes, and the gold box reopens and resets it through
                         // the callback.
                         Global.GetUIManager.CloseUI(myGameObject);
-                        Global.GetUIManager.OpenUI<UIGoldBox>("UIGoldBox").Reset(data, () =>
+                        Global.GetUIManager.OpenUI<UIGoldBox>("UIGoldBox").Reset(gold, () =>
                         {
                             Global.GetUIManager.OpenUI<UIStart>("UIStart").Reset();
                         });
-                        RaldaZoAdsHelper.Instance.StatisticsGoldAdd(data);
+                        RaldaZoAdsHelper.Instance.StatisticsGoldAdd(gold);
                     }
                     else
                     {

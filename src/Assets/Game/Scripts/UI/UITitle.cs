@@ -31,26 +31,26 @@ namespace Assets.Game.Scripts.UI
         /// </summary>
         string getGameModeName()
         {
-            string @string = string.Empty;
+            string key = string.Empty;
             switch (BaseGameMode.SelectGameModeType)
             {
                 case GameModeType.EndlessMode:
-                    @string = "ENDLESS MODE";
+                    key = "ENDLESS MODE";
                     break;
                 case GameModeType.DestroyMode:
-                    @string = "DESTROY MODE";
+                    key = "DESTROY MODE";
                     break;
                 case GameModeType.CollectionMode:
-                    @string = "COLLECTION MODE";
+                    key = "COLLECTION MODE";
                     break;
                 case GameModeType.OccupyMode:
-                    @string = "OCCUPY MODE";
+                    key = "OCCUPY MODE";
                     break;
                 default:
-                    @string = "NONE";
+                    key = "NONE";
                     break;
             }
-            return LanguageHelper.Instance.GetString(@string);
+            return LanguageHelper.Instance.GetString(key);
         }
 
         /// <summary>

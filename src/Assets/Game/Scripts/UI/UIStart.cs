@@ -54,7 +54,7 @@ namespace Assets.Game.Scripts.UI
             this.playTween.resetOnPlay = true;
             // This one handler runs for both the opening (101) and closing (102) tween groups.
             // Only a stored callback decides whether finishing leads anywhere.
-            this.playTween.onFinished.Add(new EventDelegate(new EventDelegate.Callback(this.onUIPlayTweenFinishedHandler)));
+            this.playTween.onFinished.Add(new EventDelegate(this.onUIPlayTweenFinishedHandler));
             play_Rewards.resetOnPlay = true;
             UIEventListener.Get(this.but_SelectCar).onPress += this.onSelectCarButtonPressHandler;
             UIEventListener.Get(this.but_RankingList).onPress += this.onRankingListButtonPressHandler;
